@@ -61,9 +61,15 @@ namespace GDdeisuimin
                         "--headless --convert-to pdf --outdir \"" + OutDir + "\" \"" + WordFile + "\"");
                     info.UseShellExecute = false;
                     info.CreateNoWindow = true;
+                    System.IO.File.Delete(DocFile);     //上書きする以前の計算書を、変換の成否の判定に残さない
                     using (System.Diagnostics.Process process = System.Diagnostics.Process.Start(info))
                     {
                         process.WaitForExit();
+                        //LibreOfficeは変換に失敗しても終了コード0を返すことがあるため、出力ファイルも確認
+                        if (process.ExitCode != 0 || !System.IO.File.Exists(DocFile))
+                        {
+                            throw new System.IO.IOException("PDFへの変換に失敗しました。");
+                        }
                     }
                 }
             }

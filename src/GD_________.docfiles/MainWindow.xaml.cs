@@ -152,7 +152,7 @@ namespace GDdeisuimin
                 MessageBox.Show("未入力データが無いか確認してください。", "未入力データ確認", MessageBoxButton.OK, MessageBoxImage.Exclamation);
                 return;
             }
-            if (S1 + S2 + S3 != 100)
+            if (Math.Round(S1 + S2 + S3, 2) != 100)
             {
                 MessageBox.Show("粒度構成の合計値が100％になるように入力してください。", "入力データ確認", MessageBoxButton.OK, MessageBoxImage.Exclamation);
                 return;
@@ -804,8 +804,15 @@ namespace GDdeisuimin
                         EW01.DocFile = saveFileDialog.FileName;
                         string Directry = System.IO.Path.GetDirectoryName(System.Reflection.Assembly.GetExecutingAssembly().Location);
                         EW01.TmpFile = Directry + @"\GDdeisuimin_basefile_V1.docx";
+                        try
+                        {
                         EW01.Edit(QResultset, JudgeCSetting);
                         MessageBox.Show("計算書を出力しました。", "出力確認", MessageBoxButton.OK, MessageBoxImage.Asterisk);
+                        }
+                        catch (Exception ex)
+                        {
+                            MessageBox.Show("計算書を出力できませんでした。\n" + ex.Message, "出力確認", MessageBoxButton.OK, MessageBoxImage.Exclamation);
+                        }
 
                     }
                 }

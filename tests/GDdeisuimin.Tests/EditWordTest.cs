@@ -93,5 +93,16 @@ namespace GDdeisuimin.Tests
             Assert.Empty(Directory.GetFiles(Path.GetDirectoryName(editWord.DocFile), "*.docx"));
             Assert.False(File.Exists(Path.Combine(Path.GetTempPath(), "GDdeisuimin_report_test.docx")));
         }
+
+        [Fact]
+        public void Edit_ToPdfThatLibreOfficeCannotWriteThrows()
+        {
+            //LibreOfficeは書き込めないフォルダへの変換に失敗しても終了コード0で終わる
+            EditWord editWord = NewEditWord("GDdeisuimin_report_test.pdf");
+            editWord.DocFile = "/proc/GDdeisuimin_report_test.pdf";
+
+            Assert.Throws<IOException>(() => editWord.Edit(QResultset(), JudgeCSetting("CASE_14")));
+            Assert.False(File.Exists(Path.Combine(Path.GetTempPath(), "GDdeisuimin_report_test.docx")));
+        }
     }
 }
