@@ -159,19 +159,19 @@ namespace GDdeisuimin
             }
 
             //基本設計計算
-            A = Math.Round(0.7853981633974483 * Math.Pow(Bs, 2), 3);
+            A = Math.Round(Math.PI / 4 * Math.Pow(Bs, 2), 3);
             K = Math.Round((1 / (1 - 1 / (1 + w / 100) * (1 - 1 / Gs)) - 1) / (Gs - 1) * 100, 2);
             q = Math.Round(A * v / 100, 3);
             G = Math.Round(q * K / 100, 3);
             
-            a1 = Math.Round(0.7853981633974483 * Math.Pow(d1, 2), 4);
-            a2 = Math.Round(0.7853981633974483 * Math.Pow(d2, 2), 4);
+            a1 = Math.Round(Math.PI / 4 * Math.Pow(d1, 2), 4);
+            a2 = Math.Round(Math.PI / 4 * Math.Pow(d2, 2), 4);
             VL = Math.Round(k * Math.Sqrt(2 * g * d2 * ((Gs - ρ0) / ρ0)), 3);
             Q2 = Math.Round(a2 * VL * 60, 3);
             
             Q1 = Math.Round(Q2 - q, 3);
-            v1 = Math.Round(4 * Q1 / (3.141592653589793 * Math.Pow(d1, 2) * 60), 3);
-            v2 = Math.Round(4 * Q2 / (3.141592653589793 * Math.Pow(d2, 2) * 60), 3);
+            v1 = Math.Round(4 * Q1 / (Math.PI * Math.Pow(d1, 2) * 60), 3);
+            v2 = Math.Round(4 * Q2 / (Math.PI * Math.Pow(d2, 2) * 60), 3);
             C1_ = Math.Round((ρ1 - ρ0) / (Gs - ρ0) * 100, 2);
             C2_ = Math.Round((C1_ * Q1 + 100 * G) / Q2, 2);
             ρ2 = Math.Round(1 + C2_ * (Gs - ρ0) / 100, 3);
@@ -215,7 +215,7 @@ namespace GDdeisuimin
             W1 = Wa1 + Ww1;
             V1 = Va1 + Vw1;
 
-            V2 = Math.Round(0.7853981633974483 * Math.Pow(Bs, 2) * L1, 2);
+            V2 = Math.Round(Math.PI / 4 * Math.Pow(Bs, 2) * L1, 2);
             γt = Math.Round((w + 100) / (w + 100 / Gs), 3);
             W2 = Math.Round(V2 * γt, 2);
             Wa2 = Math.Round(W2 * 100 / (100 + w), 2);
