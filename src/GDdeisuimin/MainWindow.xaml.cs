@@ -778,7 +778,7 @@ namespace GDdeisuimin
                     QResultset.Add("a2", a2.ToString("F4"));
                     QResultset.Add("case", 比重調整ケース);
 
-                    EditWord EW01 = new EditWord();
+                    EditWord editWord = new EditWord();
                     System.Windows.Forms.SaveFileDialog saveFileDialog = new System.Windows.Forms.SaveFileDialog();
                     saveFileDialog.Title = "計算書ファイルの出力";
 
@@ -801,12 +801,12 @@ namespace GDdeisuimin
 
                     if ((saveFileDialog.ShowDialog() == System.Windows.Forms.DialogResult.OK))
                     {
-                        EW01.DocFile = saveFileDialog.FileName;
+                        editWord.DocFile = saveFileDialog.FileName;
                         string Directry = System.IO.Path.GetDirectoryName(System.Reflection.Assembly.GetExecutingAssembly().Location);
-                        EW01.TmpFile = Directry + @"\GDdeisuimin_basefile_V1.docx";
+                        editWord.TmpFile = Directry + @"\GDdeisuimin_basefile_V1.docx";
                         try
                         {
-                        EW01.Edit(QResultset, JudgeCSetting);
+                        editWord.Edit(QResultset, JudgeCSetting);
                         MessageBox.Show("計算書を出力しました。", "出力確認", MessageBoxButton.OK, MessageBoxImage.Asterisk);
                         }
                         catch (Exception ex)
@@ -858,8 +858,8 @@ namespace GDdeisuimin
                 }
                 else
                 {
-                    TextBox hn = (TextBox)this.FindName(FieldList[i, 1].ToString());
-                    list.Add(FieldList[i, 0] + hn.Text);
+                    TextBox textBox = (TextBox)this.FindName(FieldList[i, 1].ToString());
+                    list.Add(FieldList[i, 0] + textBox.Text);
                 }
             }
 
