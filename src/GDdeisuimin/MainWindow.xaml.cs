@@ -116,8 +116,8 @@ namespace GDdeisuimin
             int CaseCode;
             bool Case7不成立 = false;
 
-            Dictionary<string, string> QResultset = new Dictionary<string, string> { };
-            Dictionary<string, bool > JudgeCSetting = new Dictionary<string, bool> { };
+            Dictionary<string, string> QResultset = new Dictionary<string, string>();
+            Dictionary<string, bool > JudgeCSetting = new Dictionary<string, bool>();
 
 
             try
@@ -768,8 +768,7 @@ namespace GDdeisuimin
                     QResultset.Add("ρ9", ρ9.ToString("F3"));
                     QResultset.Add("ρ11", ρ11.ToString("F3"));
                     QResultset.Add("ρc", ρc.ToString("F3"));
-                    double vm = v / 100;
-                    QResultset.Add("vm", vm.ToString("F3"));
+                    QResultset.Add("vm", (v / 100).ToString("F3"));
                     QResultset.Add("clay_i", clay_i.ToString("F3"));
                     QResultset.Add("clay_t", clay_t.ToString("F3"));
                     QResultset.Add("d1", d1.ToString("F4"));
@@ -791,7 +790,7 @@ namespace GDdeisuimin
                     if (FilePath == null)
                     {saveFileDialog.FileName = InitialFile;}
                     else
-                    {saveFileDialog.FileName = System.IO.Path.GetFileName(System.IO.Path.GetFileNameWithoutExtension(FilePath));}
+                    {saveFileDialog.FileName = System.IO.Path.GetFileNameWithoutExtension(FilePath);}
 
                     saveFileDialog.CheckFileExists = false;
                     saveFileDialog.AddExtension = true;
@@ -799,7 +798,7 @@ namespace GDdeisuimin
                     saveFileDialog.Filter = "すべてのファイル(*.*)|*.*|PDFファイル(*.pdf)|*.pdf";
                     saveFileDialog.FilterIndex = 2;
 
-                    if ((saveFileDialog.ShowDialog() == System.Windows.Forms.DialogResult.OK))
+                    if (saveFileDialog.ShowDialog() == System.Windows.Forms.DialogResult.OK)
                     {
                         editWord.DocFile = saveFileDialog.FileName;
                         string Directry = System.IO.Path.GetDirectoryName(System.Reflection.Assembly.GetExecutingAssembly().Location);
@@ -844,7 +843,7 @@ namespace GDdeisuimin
             List<string> list = new List<string>();
 
             //アプリケーションIDはグリッド登録フィールドから参照
-            TextBox tb = (TextBox)this.FindName(FieldList[0, 1].ToString());
+            TextBox tb = (TextBox)this.FindName(FieldList[0, 1]);
             list.Add(FieldList[0, 0] + tb.Text);
 
             //他フィールドを１項目１行で書き出し.
@@ -853,12 +852,12 @@ namespace GDdeisuimin
             {
                 if (FieldList[i, 2] == "check")
                 {
-                    CheckBox cb = (CheckBox)this.FindName(FieldList[i, 1].ToString());
+                    CheckBox cb = (CheckBox)this.FindName(FieldList[i, 1]);
                     list.Add(FieldList[i, 0] + cb.IsChecked);
                 }
                 else
                 {
-                    TextBox textBox = (TextBox)this.FindName(FieldList[i, 1].ToString());
+                    TextBox textBox = (TextBox)this.FindName(FieldList[i, 1]);
                     list.Add(FieldList[i, 0] + textBox.Text);
                 }
             }
@@ -884,7 +883,7 @@ namespace GDdeisuimin
 
             if (dialog.ShowDialog() == System.Windows.Forms.DialogResult.OK)
             {
-                System.IO.File.WriteAllLines(dialog.FileName, list.ToArray());
+                System.IO.File.WriteAllLines(dialog.FileName, list);
                 MessageBox.Show("入力データを保存しました。\n（未入力フィールドもエラーと見なさずに出力しています。）", "保存確認", MessageBoxButton.OK, MessageBoxImage.Asterisk);
 
             }
@@ -920,7 +919,6 @@ namespace GDdeisuimin
                 e.Effects = System.Windows.DragDropEffects.None;
             }
             e.Handled = true;
-            return;
         }
 
 
@@ -933,7 +931,7 @@ namespace GDdeisuimin
             string[] fileNames = (string[])e.Data.GetData(System.Windows.DataFormats.FileDrop);
 
             //特定ファイル名を取得（最初の１つだけ）
-            string InputFile = fileNames[0].ToString();
+            string InputFile = fileNames[0];
 
             //ファイル数が複数あった場合はメッセージを出して終了
             if (fileNames.Length > 1)
@@ -1005,7 +1003,7 @@ namespace GDdeisuimin
                             {
                                 if (FieldList[i,2] == "check")
                                 {
-                                    CheckBox cb = (CheckBox)this.FindName(FieldList[i, 1].ToString());
+                                    CheckBox cb = (CheckBox)this.FindName(FieldList[i, 1]);
                                     if (thisvalstr == "True") 
                                     {
                                         cb.IsChecked = true;
@@ -1017,7 +1015,7 @@ namespace GDdeisuimin
                                 }
                                 else
                                 {
-                                    ((TextBox)this.FindName(FieldList[i, 1].ToString())).Text = thisvalstr;
+                                    ((TextBox)this.FindName(FieldList[i, 1])).Text = thisvalstr;
                                 }
                                 CheckingType -= 1;
                             }
@@ -1052,7 +1050,7 @@ namespace GDdeisuimin
             //初期化作業
             for (int i = 3; i < FieldList.GetLength(0); i++)
             {
-                ((TextBox)this.FindName(FieldList[i, 1].ToString())).Text = null;
+                ((TextBox)this.FindName(FieldList[i, 1])).Text = null;
             }
 
             checkbox_低耐荷力選択.IsChecked = false;
